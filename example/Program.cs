@@ -1,0 +1,72 @@
+/*
+ * The start: it does the engine's part for the scenes (Scenes.cs builds their objects), runs frames
+ * and takes typed commands, one a line:
+ *   click NAME      the pointer over that UI object: its onClick and IPointerClickHandler
+ *   press / move X Y / release   a touch on the game area
+ *   key escape      the phone's back key
+ *   wait SECONDS    let the game run
+ *   show            the scene, the active texts and buttons, the music that plays
+ *   prefs           the saved PlayerPrefs
+ * What the game logs prints as it happens.
+ */
+using System;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public static class Program
+{
+    public static void Main()
+    {
+        Scenes.Register();
+        Host.LoadScene("SplashScene");
+        Host.Wait(1f);
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            Run(line);
+        }
+        PlayerPrefs.Save();
+    }
+
+    public static void Run(string line)
+    {
+        string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return;
+        float Number(int i) => float.Parse(words[i], CultureInfo.InvariantCulture);
+        switch (words[0])
+        {
+            case "click":
+                string name = string.Join(" ", words.Skip(1));
+                GameObject target = Host.Objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy
+                    && (o.GetComponent<Button>() != null || o.GetComponent<IPointerClickHandler>() != null));
+                if (target == null) Console.WriteLine("no button " + name);
+                else Host.Click(target);
+                break;
+            case "press": Host.Press(); break;
+            case "release": Host.Release(); break;
+            case "move": Host.Move(Number(1), Number(2)); break;
+            case "key": Host.Key(KeyCode.Escape); break;
+            case "wait": Host.Wait(Number(1)); break;
+            case "show": Show(); break;
+            case "prefs":
+                foreach (string pref in PlayerPrefs.All) Console.WriteLine(pref);
+                break;
+            default: Console.WriteLine("commands: click NAME, press, move X Y, release, key escape, wait SECONDS, show, prefs"); break;
+        }
+    }
+
+    static void Show()
+    {
+        Console.WriteLine("scene: " + Host.SceneName);
+        foreach (GameObject go in Host.Objects.Where(o => o.activeInHierarchy))
+        {
+            if (go.GetComponent<Text>() is Text text) Console.WriteLine($"text {go.name}: {text.text}");
+            if (go.GetComponent<Button>() is Button button) Console.WriteLine($"button {go.name}{(button.interactable ? "" : " (off)")}");
+            if (go.GetComponent<AudioSource>() is AudioSource audio && audio.isPlaying && audio.volume > 0)
+                Console.WriteLine("playing: " + (audio.clip != null ? audio.clip.name : go.name));
+        }
+    }
+}

@@ -1,0 +1,57 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts as a fresh run of the program: the game's statics as at start, no objects,
+/// empty PlayerPrefs in a file of its own, a seeded Random and the scenes as the example builds
+/// them. A test fails if a script threw.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    readonly string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
+
+    protected GameTest()
+    {
+        foreach (Type type in typeof(GameSceneManage).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
+        {
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                if (!field.IsLiteral && !field.IsInitOnly) field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+            type.TypeInitializer?.Invoke(null, null);
+        }
+        Host.Reset();
+        Host.Print = _ => { };
+        PlayerPrefs.FilePath = prefs;
+        UnityEngine.Random.InitState(1);
+        Scenes.Register();
+    }
+
+    public void Dispose()
+    {
+        File.Delete(prefs);
+        Assert.Empty(Host.Errors);
+    }
+
+    protected static void Run(params string[] commands)
+    {
+        foreach (string command in commands) Program.Run(command);
+    }
+
+    protected static void Load(string scene)
+    {
+        Host.LoadScene(scene);
+        Host.Frame();
+    }
+
+    protected static GameObject Find(string name) => Host.Objects.First(o => o.name == name);
+    protected static T Find<T>(string name) => Find(name).GetComponent<T>();
+    protected static string TextOf(string name) => Find<Text>(name).text;
+    protected static bool Shown(string name) => Host.Objects.Any(o => o.name == name && o.activeInHierarchy);
+    protected static int Count(string call) => AndroidJavaObject.Calls.Count(c => c == call);
+}
