@@ -119,7 +119,7 @@ public class Player : MonoBehaviour
         ColorManager.Instance.ChangeColor();
         ColorManager.Instance.ChangeBackGroundColor();
 
-        transform.localScale = cube.transform.localScale;
+        transform.localScale = cube.transform.lossyScale;
         transform.position = cube.transform.position + Vector3.up;
         isMoveX = !isMoveX;
         direction = 1;

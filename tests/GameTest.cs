@@ -55,3 +55,13 @@ public abstract class GameTest : IDisposable
     protected static bool Shown(string name) => Host.Objects.Any(o => o.name == name && o.activeInHierarchy);
     protected static int Count(string call) => AndroidJavaObject.Calls.Count(c => c == call);
 }
+
+public static class Frames
+{
+    /// <summary>Runs frames until the condition holds, at most the given game time.</summary>
+    public static void Until(Func<bool> condition, float seconds = 30f)
+    {
+        for (int i = 0; i < seconds / Time.deltaTime && !condition(); i++) Host.Frame();
+        Assert.True(condition(), "the game never got there");
+    }
+}
