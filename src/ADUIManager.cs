@@ -11,6 +11,15 @@ public class ADUIManager : MonoBehaviour
     private bool popUp = false;
 
     private bool canClick = true;
+
+    /// <summary>
+    /// 看信按钮只在 SDK_Manager.IsShow 为真时展示（新的一天展示，看过广告后当天不再展示）
+    /// </summary>
+    private void OnEnable()
+    {
+        ADButtonOne.SetActive(SDK_Manager.instance.IsShow);
+    }
+
     private void Update()
     {
         if (popUp && canClick)
@@ -123,7 +132,7 @@ public class ADUIManager : MonoBehaviour
             yield return new WaitForSeconds(0.001f);
         }
 
-        ADButtonOne.SetActive(true);
+        ADButtonOne.SetActive(SDK_Manager.instance.IsShow);
         ADButtonTwo.SetActive(false);
 
         while (adRectTransform.anchoredPosition3D.x != firstPosition)

@@ -39,8 +39,8 @@ public class FuHuoManage : MonoBehaviour
 
 	private void OnEnable()
 	{
-		StartCoroutine(UpdateTime());
 		m_timeCount = 5;
+		StartCoroutine(UpdateTime());
 		isGameOver = true;
 	}
 

@@ -44,6 +44,10 @@ public class GameOverManage : MonoBehaviour
 		{
 			GetAwardDoubleBtnClick();
 		});
+	}
+
+	private void OnEnable()
+	{
 		// The reward is level × 1.52 + 31, truncated, and tripled on every ninth level. Level 9
 		// gives 44.68, so 44, then 132.
 		m_coin = (int)((float)PlayerPrefs.GetInt("currentLevel", 1) * 1.52f + 31f);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -17,14 +18,17 @@ public abstract class GameTest : IDisposable
 {
     readonly string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
 
+    /// <summary>The game's static fields as the program starts with them.</summary>
+    static readonly (FieldInfo, object)[] Statics = typeof(GameSceneManage).Assembly.GetTypes()
+        .Where(t => !t.IsGenericTypeDefinition)
+        .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+        .Where(f => !f.IsLiteral && !f.IsInitOnly)
+        .Select(f => (f, f.GetValue(null))).ToArray();
+
     protected GameTest()
     {
-        foreach (Type type in typeof(GameSceneManage).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
-        {
-            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                if (!field.IsLiteral && !field.IsInitOnly) field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
-            type.TypeInitializer?.Invoke(null, null);
-        }
+        foreach (var (field, value) in Statics)
+            field.SetValue(null, value is IList list ? Activator.CreateInstance(list.GetType()) : value);
         Host.Reset();
         Host.Print = _ => { };
         PlayerPrefs.FilePath = prefs;
@@ -35,7 +39,7 @@ public abstract class GameTest : IDisposable
     public void Dispose()
     {
         File.Delete(prefs);
-        Assert.Empty(Host.Errors);
+        Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
     }
 
     protected static void Run(params string[] commands)
