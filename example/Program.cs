@@ -40,7 +40,7 @@ public static class Program
         {
             case "click":
                 string name = string.Join(" ", words.Skip(1));
-                GameObject target = Host.Objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy
+                GameObject target = Host.Objects.FirstOrDefault(o => o.name == name && Visible(o)
                     && (o.GetComponent<Button>() != null || o.GetComponent<IPointerClickHandler>() != null));
                 if (target == null) Console.WriteLine("no button " + name);
                 else Host.Click(target);
@@ -58,13 +58,27 @@ public static class Program
         }
     }
 
+    /// <summary>Active, and not under a hidden CanvasGroup.</summary>
+    static bool Visible(GameObject go)
+    {
+        for (Transform t = go.transform; t != null; t = t.parent)
+            if (t.GetComponent<CanvasGroup>() is CanvasGroup group && !group.blocksRaycasts) return false;
+        return go.activeInHierarchy;
+    }
+
     static void Show()
     {
         Console.WriteLine("scene: " + Host.SceneName);
-        foreach (GameObject go in Host.Objects.Where(o => o.activeInHierarchy))
+        foreach (GameObject go in Host.Objects.Where(Visible))
         {
             if (go.GetComponent<Text>() is Text text) Console.WriteLine($"text {go.name}: {text.text}");
-            if (go.GetComponent<Button>() is Button button) Console.WriteLine($"button {go.name}{(button.interactable ? "" : " (off)")}");
+            if (go.GetComponent<Button>() is Button button)
+            {
+                // The marks a button shows, such as a store item's price or selection.
+                string marks = string.Join(", ", go.transform.Cast<Transform>().Select(t => t.gameObject)
+                    .Where(c => c.activeSelf && c.GetComponent<Button>() == null && c.GetComponent<Text>() == null).Select(c => c.name));
+                Console.WriteLine($"button {go.name}{(button.interactable ? "" : " (off)")}{(marks == "" ? "" : " [" + marks + "]")}");
+            }
             if (go.GetComponent<AudioSource>() is AudioSource audio && audio.isPlaying && audio.volume > 0)
                 Console.WriteLine("playing: " + (audio.clip != null ? audio.clip.name : go.name));
         }

@@ -101,13 +101,13 @@ public class GameStatusManager : MonoBehaviour
 
     public void SetGameOver()
     {
-        // Game over changes state and UI without fades, then records the highest score and game
-        // count through ScoreManager.
+        // Game over records the highest score and game count through ScoreManager, then changes
+        // state and UI without fades, so that the game-over panel shows the new best.
         Instance.gameState = GameState.GAMEOVER;
         SDK_Manager.instance.ShowInsert();
-        UIManager.Instance.GameOverStatus();
         ScoreManager.Instance.SetHighestScore();
         ScoreManager.Instance.IncreaseGameNumber();
+        UIManager.Instance.GameOverStatus();
     }
 
 }

@@ -191,6 +191,8 @@ public class MusicTests : GameTest
 
     static GameObject Ball => Host.Objects.First(o => o.activeInHierarchy && o.GetComponent<BallManage>() != null);
 
+    static Transform[] Blocks => Host.Objects.Where(o => o.activeInHierarchy && o.GetComponent<BlockManage>() != null).Select(o => o.transform).ToArray();
+
     static BlockManage NextBlock => Host.Objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<BlockManage>())
         .Where(b => b != null && b.index > BallManage.blockIndex).OrderBy(b => b.index).FirstOrDefault();
 
@@ -247,6 +249,9 @@ public class MusicTests : GameTest
         StartSong(14);
         Assert.Equal(3, MusicBall.GameSceneManage.gameMode);
         Assert.Equal("bg_3_1", Find<Image>("Background").sprite.name);
+        float[] before = Blocks.Select(b => b.position.x).ToArray();
+        Run("wait 0.1");
+        Assert.Contains(Blocks.Select((b, i) => b.position.x - before[i]), dx => dx != 0);
         Steer(() => Ball.transform.position.z > 3100);
         Assert.Equal("bg_3_2", Find<Image>("Background").sprite.name);
         Assert.NotEqual(Color.white, Find<Light>("Light").color);

@@ -199,6 +199,9 @@ public class ShooterTests : GameTest
         Assert.True(Find("GameManage").GetComponent<GameSceneManage>().m_scene_1.transform.Find("scene_2").gameObject.activeSelf);
         Run("click StoreClose", "click SettingBtn", "click ShakeOn", "click SettingClose");
         Assert.Equal(0, PlayerPrefs.GetInt("isShake"));
+        Run("press", "wait 1", "release");
+        Assert.True(GameSceneManage.m_bulletNumber > 0);
+        Assert.Equal(0, Count("doVibrate"));
         Run("click BackBtn", "wait 0.1");
         Assert.Equal("HallScene", Host.SceneName);
         Run("click StartBtn", "wait 0.1", "key escape", "wait 0.1");
