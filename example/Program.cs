@@ -72,6 +72,7 @@ public static class Program
         foreach (GameObject go in Host.Objects.Where(Visible))
         {
             if (go.GetComponent<Text>() is Text text) Console.WriteLine($"text {go.name}: {text.text}");
+            if (go.GetComponent<Button>() == null && go.GetComponent<IPointerClickHandler>() != null) Console.WriteLine("button " + go.name);
             if (go.GetComponent<Button>() is Button button)
             {
                 // The marks a button shows, such as a store item's price or selection.
