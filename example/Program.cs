@@ -69,6 +69,20 @@ public static class Program
     static void Show()
     {
         Console.WriteLine("scene: " + Host.SceneName);
+        // What the screen shows of the game area: the stacking block over the top of the stack,
+        // and the music ball with the blocks ahead of it.
+        GameObject player = GameObject.FindGameObjectWithTag("Player"), cubes = GameObject.FindGameObjectWithTag("CubeList");
+        if (player != null && cubes != null)
+        {
+            Transform top = cubes.transform.childCount > 0 ? cubes.transform.GetChild(cubes.transform.childCount - 1) : cubes.transform;
+            Console.WriteLine($"block at {player.transform.position}, size {player.transform.localScale}; top at {top.position}, size {top.lossyScale}");
+        }
+        foreach (MusicBall.BallManage ball in Host.Objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<MusicBall.BallManage>()).Where(b => b != null))
+        {
+            Console.WriteLine($"ball at {ball.transform.position}; next blocks at " + string.Join(" ", Host.Objects
+                .Where(o => o.activeInHierarchy).Select(o => o.GetComponent<MusicBall.BlockManage>())
+                .Where(b => b != null && b.index > MusicBall.BallManage.blockIndex).OrderBy(b => b.index).Take(3).Select(b => b.transform.position)));
+        }
         foreach (GameObject go in Host.Objects.Where(Visible))
         {
             if (go.GetComponent<Text>() is Text text) Console.WriteLine($"text {go.name}: {text.text}");
