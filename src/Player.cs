@@ -70,10 +70,6 @@ public class Player : MonoBehaviour
     public void ReturnStep()
     {
         Transform cubes = Cubes.instance.transform;
-        if (cubes.childCount == 0)
-        {
-            return;
-        }
         Transform last = cubes.GetChild(cubes.childCount - 1);
         last.SetParent(null);
         isMoveX = !isMoveX;
