@@ -48,7 +48,7 @@ public static class Program
             case "press": Host.Press(); break;
             case "release": Host.Release(); break;
             case "move": Host.Move(Number(1), Number(2)); break;
-            case "key": Host.Key(KeyCode.Escape); break;
+            case "key": Host.Key(Enum.Parse<KeyCode>(words[1], true)); break;
             case "wait": Host.Wait(Number(1)); break;
             case "show": Show(); break;
             case "prefs":

@@ -53,6 +53,13 @@ public abstract class GameTest : IDisposable
         Host.Frame();
     }
 
+    /// <summary>Opens a game from the hall, as its button does.</summary>
+    protected static void FromHall(string button)
+    {
+        Load("HallScene");
+        Run("click " + button, "wait 0.1");
+    }
+
     protected static GameObject Find(string name) => Host.Objects.First(o => o.name == name);
     protected static T Find<T>(string name) => Find(name).GetComponent<T>();
     protected static string TextOf(string name) => Find<Text>(name).text;

@@ -94,8 +94,7 @@ public class HallTests : GameTest
     [InlineData("GameBtn_2", "MainScene")]
     public void HallButtonsOpenTheGames(string button, string scene)
     {
-        Load("HallScene");
-        Run("click " + button, "wait 0.1");
+        FromHall(button);
         Assert.Equal(scene, Host.SceneName);
     }
 
@@ -119,8 +118,7 @@ public class HallTests : GameTest
     [Fact]
     public void AdManagerShowsTheBannerOnStartAndClosesItWhenTheSceneGoes()
     {
-        Load("HallScene");
-        Run("click StartBtn", "wait 0.1");
+        FromHall("StartBtn");
         Assert.Equal(2, Count("showBannerStatic"));
         Run("key escape", "wait 0.1");
         Assert.Equal("HallScene", Host.SceneName);

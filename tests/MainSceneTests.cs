@@ -8,11 +8,7 @@ public class MainSceneTests : GameTest
     static int Today => DateTime.Now.Year * 10000 + DateTime.Now.Month * 100 + DateTime.Now.Day;
     Transform player => Find("Player").transform;
 
-    void Enter()
-    {
-        Load("HallScene");
-        Run("click GameBtn_2", "wait 0.1");
-    }
+    void Enter() => FromHall("GameBtn_2");
 
     void Drop()
     {

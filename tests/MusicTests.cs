@@ -9,11 +9,7 @@ public class MusicTests : GameTest
 {
     static string Now(int secondsAgo) => ((int)DateManager.ConvertDateTimeToLong(DateTime.Now) - secondsAgo).ToString();
 
-    void EnterHall()
-    {
-        Load("HallScene");
-        Run("click GameBtn_1", "wait 0.1");
-    }
+    void EnterHall() => FromHall("GameBtn_1");
 
     [Fact]
     public void PowerComesBackOneEveryFiveMinutesUpToForty()

@@ -9,8 +9,8 @@ public class ShooterTests : GameTest
     void Enter(int level = 1)
     {
         PlayerPrefs.SetInt("currentLevel", level);
-        Load("HallScene");
-        Run("click StartBtn", "wait 1.5");
+        FromHall("StartBtn");
+        Run("wait 1.4");
     }
 
     static Transform Ring(string name) => Find<GameSceneManage>("GameManage").m_scene_1.transform.Find(name);

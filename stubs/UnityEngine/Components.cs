@@ -30,7 +30,6 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         public Color color = Color.white;
-        public Sprite sprite;
     }
 
     public class Camera : Behaviour
@@ -96,7 +95,6 @@ namespace UnityEngine
         public Vector3 velocity;
         public float mass = 1f;
         public bool useGravity = true;
-        public bool isKinematic;
         public void AddForce(Vector3 force) => velocity += force / mass * Time.fixedDeltaTime;
         public void AddForce(float x, float y, float z) => AddForce(new Vector3(x, y, z));
     }
@@ -168,12 +166,28 @@ namespace UnityEngine
         }
         static float Clamp(float v, float h) => Math.Max(-h, Math.Min(h, v));
 
+        /// <summary>OnTrigger or OnCollision Enter/Exit to both objects; a collision stops the bodies.</summary>
+        static void Notify(Collider a, Collider b, string phase)
+        {
+            if (a == null || b == null || !a.enabled || !b.enabled) return;
+            if (a.isTrigger || b.isTrigger)
+            {
+                Host.SendAll(a.gameObject, "OnTrigger" + phase, b);
+                Host.SendAll(b.gameObject, "OnTrigger" + phase, a);
+                return;
+            }
+            if (phase == "Enter")
+                foreach (Collider c in new[] { a, b })
+                    if (c.attachedRigidbody is Rigidbody rb) rb.velocity = Vector3.zero;
+            Host.SendAll(a.gameObject, "OnCollision" + phase, new Collision { collider = b });
+            Host.SendAll(b.gameObject, "OnCollision" + phase, new Collision { collider = a });
+        }
+
         internal static void Step()
         {
             var live = Host.objects.Where(o => o.activeInHierarchy).ToList();
             foreach (Rigidbody rb in live.SelectMany(o => o.components.OfType<Rigidbody>()).ToList())
             {
-                if (rb.isKinematic) continue;
                 if (rb.useGravity) rb.velocity += gravity * Time.fixedDeltaTime;
                 rb.transform.position += rb.velocity * Time.fixedDeltaTime;
             }
@@ -185,35 +199,9 @@ namespace UnityEngine
                     if ((bodies[i] != null || bodies[j] != null) && bodies[i] != bodies[j] && Overlap(colliders[i], colliders[j]))
                         now.Add((colliders[i], colliders[j]));
             foreach (var (a, b) in now)
-            {
-                if (contacts.Contains((a, b)) || a == null || b == null || !a.enabled || !b.enabled) continue;
-                if (a.isTrigger || b.isTrigger)
-                {
-                    Host.SendAll(a.gameObject, "OnTriggerEnter", b);
-                    Host.SendAll(b.gameObject, "OnTriggerEnter", a);
-                }
-                else
-                {
-                    foreach (Collider c in new[] { a, b })
-                        if (c.attachedRigidbody is Rigidbody rb && !rb.isKinematic) rb.velocity = Vector3.zero;
-                    Host.SendAll(a.gameObject, "OnCollisionEnter", new Collision { collider = b });
-                    Host.SendAll(b.gameObject, "OnCollisionEnter", new Collision { collider = a });
-                }
-            }
+                if (!contacts.Contains((a, b))) Notify(a, b, "Enter");
             foreach (var (a, b) in contacts)
-            {
-                if (now.Contains((a, b)) || a == null || b == null || !a.enabled || !b.enabled) continue;
-                if (a.isTrigger || b.isTrigger)
-                {
-                    Host.SendAll(a.gameObject, "OnTriggerExit", b);
-                    Host.SendAll(b.gameObject, "OnTriggerExit", a);
-                }
-                else
-                {
-                    Host.SendAll(a.gameObject, "OnCollisionExit", new Collision { collider = b });
-                    Host.SendAll(b.gameObject, "OnCollisionExit", new Collision { collider = a });
-                }
-            }
+                if (!now.Contains((a, b))) Notify(a, b, "Exit");
             contacts = now;
         }
     }

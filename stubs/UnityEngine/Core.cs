@@ -18,7 +18,7 @@ namespace UnityEngine
     public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 
     public enum Space { World, Self }
-    public enum PrimitiveType { Cube, Sphere }
+    public enum PrimitiveType { Cube }
     public enum KeyCode { None, Escape }
 
     public class Object
@@ -42,35 +42,38 @@ namespace UnityEngine
         public static void DestroyImmediate(Object obj) => Host.DestroyNow(obj);
         public static void DontDestroyOnLoad(Object obj)
         {
-            GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
-            if (go != null) go.transform.root.gameObject.keep = true;
+            GameObjectOf(obj).transform.root.gameObject.keep = true;
         }
 
         public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
-            GameObject source = original as GameObject ?? (original as Component).gameObject;
-            var map = new Dictionary<object, object>();
-            GameObject copy = Clone(source, map);
-            copy.transform.SetParent(parent, false);
-            foreach (var pair in map.ToList()) CopyFields(pair.Key, pair.Value, map);
-            Host.Activate(copy);
+            var map = Copy(original, parent);
+            Host.Activate((GameObject)map[GameObjectOf(original)]);
             return (T)map[original];
         }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
             Instantiate(original, position, rotation, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
         {
-            GameObject source = original as GameObject ?? (original as Component).gameObject;
-            bool wasLoading = Host.loading;
-            Host.loading = true;
-            T copy = Instantiate(original, parent);
-            Host.loading = wasLoading;
-            GameObject go = copy as GameObject ?? (copy as Component).gameObject;
-            go.transform.position = position;
-            go.transform.rotation = rotation;
-            Host.Activate(go);
-            return copy;
+            var map = Copy(original, parent);
+            GameObject copy = (GameObject)map[GameObjectOf(original)];
+            copy.transform.position = position;
+            copy.transform.rotation = rotation;
+            Host.Activate(copy);
+            return (T)map[original];
+        }
+
+        static GameObject GameObjectOf(Object o) => o as GameObject ?? ((Component)o).gameObject;
+
+        /// <summary>The copied hierarchy under parent, not yet awake: each original object mapped to its copy.</summary>
+        static Dictionary<object, object> Copy(Object original, Transform parent)
+        {
+            var map = new Dictionary<object, object>();
+            GameObject copy = Clone(GameObjectOf(original), map);
+            copy.transform.SetParent(parent, false);
+            foreach (var pair in map.ToList()) CopyFields(pair.Key, pair.Value, map);
+            return map;
         }
 
         static GameObject Clone(GameObject source, Dictionary<object, object> map)
@@ -181,9 +184,7 @@ namespace UnityEngine
 
         public static GameObject CreatePrimitive(PrimitiveType type)
         {
-            var go = new GameObject(type.ToString(), typeof(MeshRenderer));
-            if (type == PrimitiveType.Cube) go.AddComponent<BoxCollider>(); else go.AddComponent<SphereCollider>();
-            return go;
+            return new GameObject(type.ToString(), typeof(MeshRenderer), typeof(BoxCollider));
         }
     }
 
@@ -213,7 +214,6 @@ namespace UnityEngine
                 if (this is MonoBehaviour mb && mb.awoken && go.activeInHierarchy) Host.Send(mb, value ? "OnEnable" : "OnDisable");
             }
         }
-        public bool isActiveAndEnabled => isEnabled && go.activeInHierarchy;
     }
 
     public sealed class Coroutine
@@ -239,11 +239,6 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine)
         {
             foreach (Coroutine co in Host.coroutines) if (co.routine == routine) co.done = true;
-        }
-        public void StopCoroutine(Coroutine co) { if (co != null) co.done = true; }
-        public void StopAllCoroutines()
-        {
-            foreach (Coroutine co in Host.coroutines) if (co.owner == this) co.done = true;
         }
         public void Invoke(string methodName, float time) => Host.invokes.Add((this, methodName, Time.time + time));
     }

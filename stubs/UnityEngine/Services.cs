@@ -17,7 +17,6 @@ namespace UnityEngine
     {
         public static void Log(object message) => Host.Log(message?.ToString());
         public static void LogWarning(object message) => Host.Log("Warning: " + message);
-        public static void LogError(object message) => Host.Log("Error: " + message);
     }
 
     public static class PlayerPrefs
@@ -48,7 +47,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") =>
             Values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.String ? e.GetString() : defaultValue;
         public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteAll() => Values.Clear();
         public static void Save() => File.WriteAllText(path, JsonSerializer.Serialize(Values));
         /// <summary>Every key and value, for the host's listing.</summary>
         public static IEnumerable<string> All => Values.OrderBy(p => p.Key).Select(p => p.Key + " = " + p.Value);
@@ -130,16 +128,9 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name;
-        public int buildIndex;
-    }
-
     public static class SceneManager
     {
         public static int sceneCountInBuildSettings => Host.SceneCount;
-        public static Scene GetActiveScene() => new Scene { name = Host.SceneName, buildIndex = Host.SceneIndex };
         public static void LoadScene(int sceneBuildIndex) => Host.RequestScene(sceneBuildIndex);
         public static void LoadScene(string sceneName) => Host.RequestScene(Host.SceneIndexOf(sceneName));
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { LoadScene(sceneBuildIndex); return new AsyncOperation(); }
