@@ -115,8 +115,8 @@ public static partial class Scenes
             {
                 int song = page * 5 + i;
                 string n = (song + 1).ToString();
-                GameObject button = Build.Button("Song_" + n, select.content[page]);
-                Build.Button("Play_" + n, button, () => select.startGame(song));
+                GameObject button = Build.Button("Song_" + n, select.content[page], () => select.startGame(song));
+                Build.Button("Play_" + n, button, () => select.gotoGameScene(song));
                 Build.Text("Title_" + n, button).text = "song" + n;
                 Build.Add<Image>("Cover_" + n, button);
                 Build.Add<Image>("Frame_" + n, button);
