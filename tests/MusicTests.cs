@@ -46,9 +46,11 @@ public class MusicTests : GameTest
         Run("click AddPower", "click BuyPower");
         Assert.Equal("Tips", Find<Animator>("AddPowerTip").state);
         Assert.Equal(5, PlayerPrefs.GetInt("powerNumber"));
+        Assert.Equal("5", TextOf("PowerText"));
         PlayerPrefs.SetInt("noteNumber", 60);
         Run("click BuyPower");
         Assert.Equal(40, PlayerPrefs.GetInt("powerNumber"));
+        Assert.Equal("40", TextOf("PowerText"));
         Assert.Equal(20, PlayerPrefs.GetInt("noteNumber"));
         Run("click AddPowerClose");
         Assert.False(Shown("AddPowerLayer"));
@@ -160,10 +162,9 @@ public class MusicTests : GameTest
         PlayerPrefs.SetInt("powerNumber", 2);
         PlayerPrefs.SetInt("GetPowerTime", int.Parse(Now(0)));
         EnterSelect();
-        Run("click Play_1");
+        Run("click Song_1");
         Assert.Equal("耐力值不足", TextOf("Tip"));
-        Find("Play_4").SetActive(true);
-        Run("click Play_4");
+        Run("click Song_4");
         Assert.Equal("请先购买歌曲", TextOf("Tip"));
         PlayerPrefs.SetInt("powerNumber", 40);
         Run("click ModeRight", "click Play_6", "wait 0.1");

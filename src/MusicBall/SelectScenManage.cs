@@ -260,6 +260,7 @@ namespace MusicBall
                 PlayerPrefs.SetInt("noteNumber", temp);
                 PlayerPrefs.Save();
                 noteNumberText.text = PlayerPrefs.GetInt("noteNumber", 0).ToString();
+                powerNumberText.text = PlayerPrefs.GetInt("powerNumber", 0).ToString();
             }
             else
             {
