@@ -69,23 +69,28 @@ public static class Program
     static void Show()
     {
         Console.WriteLine("scene: " + Host.SceneName);
-        // What the screen shows of the game area: the stacking block over the top of the stack,
-        // and the music ball with the blocks ahead of it.
+        // What the screen shows of the game area: the stack's skin and falling pieces, the stacking
+        // block over the top of the stack, and the music ball with the blocks ahead of it.
         GameObject player = GameObject.FindGameObjectWithTag("Player"), cubes = GameObject.FindGameObjectWithTag("CubeList");
-        if (player != null && cubes != null)
+        if (cubes != null)
         {
             Transform top = cubes.transform.childCount > 0 ? cubes.transform.GetChild(cubes.transform.childCount - 1) : cubes.transform;
-            Console.WriteLine($"block at {player.transform.position}, size {player.transform.localScale}; top at {top.position}, size {top.lossyScale}");
+            Texture skin = cubes.GetComponent<Renderer>().material.mainTexture;
+            Console.WriteLine((player != null ? $"block at {player.transform.position}, size {player.transform.localScale}; " : "")
+                + $"top at {top.position}, size {top.lossyScale}; texture {(skin != null ? skin.name : "none")}; "
+                + $"{Host.Objects.Single(o => o.GetComponent<Waste>() != null).transform.childCount} pieces falling");
         }
         foreach (MusicBall.BallManage ball in Host.Objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<MusicBall.BallManage>()).Where(b => b != null))
         {
-            Console.WriteLine($"ball at {ball.transform.position}; next blocks at " + string.Join(" ", Host.Objects
+            Console.WriteLine($"{ball.name} at {ball.transform.position}; next blocks at " + string.Join(" ", Host.Objects
                 .Where(o => o.activeInHierarchy).Select(o => o.GetComponent<MusicBall.BlockManage>())
                 .Where(b => b != null && b.index > MusicBall.BallManage.blockIndex).OrderBy(b => b.index).Take(3).Select(b => b.transform.position)));
         }
+        if (AudioListener.volume == 0) Console.WriteLine("sound off");
         foreach (GameObject go in Host.Objects.Where(Visible))
         {
             if (go.GetComponent<Text>() is Text text) Console.WriteLine($"text {go.name}: {text.text}");
+            if (go.GetComponent<Image>() is Image image && image.sprite != null) Console.WriteLine($"image {go.name}: {image.sprite.name}");
             if (go.GetComponent<Button>() == null && go.GetComponent<IPointerClickHandler>() != null) Console.WriteLine("button " + go.name);
             if (go.GetComponent<Button>() is Button button)
             {
@@ -94,7 +99,7 @@ public static class Program
                     .Where(c => c.activeSelf && c.GetComponent<Button>() == null && c.GetComponent<Text>() == null).Select(c => c.name));
                 Console.WriteLine($"button {go.name}{(button.interactable ? "" : " (off)")}{(marks == "" ? "" : " [" + marks + "]")}");
             }
-            if (go.GetComponent<AudioSource>() is AudioSource audio && audio.isPlaying && audio.volume > 0)
+            if (go.GetComponent<AudioSource>() is AudioSource audio && audio.isPlaying && audio.volume > 0 && AudioListener.volume > 0)
                 Console.WriteLine("playing: " + (audio.clip != null ? audio.clip.name : go.name));
         }
     }

@@ -1,6 +1,6 @@
 /*
  * Stand-in for Unity's built-in components: renderers and materials (each Renderer has its own
- * material), Camera, Light, audio (AudioSource, AudioListener), Animator, ParticleSystem,
+ * material), Camera, Light, audio (AudioSource, AudioListener), Animator (which logs each state it plays), ParticleSystem,
  * CanvasGroup, RectTransform, and physics. Physics moves each Rigidbody by its velocity, with
  * gravity while useGravity is set; where the bounds of two enabled colliders overlap (boxes and
  * spheres, by world position and scale, without rotation) and one has a Rigidbody, it sends
@@ -56,7 +56,11 @@ namespace UnityEngine
     {
         /// <summary>The state last played.</summary>
         public string state;
-        public void Play(string stateName, int layer = -1, float normalizedTime = 0f) => state = stateName;
+        public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
+        {
+            state = stateName;
+            Host.Log("animation: " + gameObject.name + " " + stateName);
+        }
     }
 
     public class ParticleSystem : Component
