@@ -1,11 +1,11 @@
 /*
  * Stand-in for Unity's built-in components: renderers and materials (each Renderer has its own
- * material), Camera, Light, audio (AudioSource, AudioListener), Animator (which logs each state it plays), ParticleSystem,
- * CanvasGroup, RectTransform, and physics. Physics moves each Rigidbody by its velocity, with
- * gravity while useGravity is set; where the bounds of two enabled colliders overlap (boxes and
- * spheres, by world position and scale, without rotation) and one has a Rigidbody, it sends
- * OnTriggerEnter/Exit to both objects when either is a trigger, else OnCollisionEnter/Exit to both
- * and stops the bodies.
+ * material), Camera, Light, audio (AudioSource, AudioListener), Animator (which logs each state
+ * it plays), ParticleSystem, CanvasGroup, RectTransform, and physics. Physics moves each Rigidbody
+ * by its velocity, with gravity while useGravity is set; where the bounds of two enabled colliders
+ * overlap (boxes and spheres, by world position and scale, without rotation) and one has a
+ * Rigidbody, it sends OnTriggerEnter/Exit to both objects when either is a trigger, else
+ * OnCollisionEnter/Exit to both and stops the bodies.
  */
 using System;
 using System.Collections.Generic;
