@@ -5,7 +5,8 @@
  *   press / move X Y / release   a touch on the game area
  *   key escape      the phone's back key
  *   wait SECONDS    let the game run
- *   show            the scene, the active texts and buttons, the music that plays
+ *   show            the scene, the stack and the ball, the active texts, pictures and buttons,
+ *                   the music that plays or sound off
  *   prefs           the saved PlayerPrefs
  * What the game logs prints as it happens.
  */
