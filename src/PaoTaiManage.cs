@@ -21,7 +21,7 @@ public class PaoTaiManage : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId) == false)
+        if (EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1) == false)
         {
             if (Input.GetMouseButtonDown(0))
             {
@@ -32,22 +32,22 @@ public class PaoTaiManage : MonoBehaviour
             if (m_isTouch && !m_isRun)
             {
                 m_isRun = true;
-                StartCoroutine(ChangePositionZ());
+                StartCoroutine("ChangePositionZ");
             }
 
             if (Input.GetMouseButtonUp(0))
             {
                 m_isTouch = false;
-                StopCoroutine(ChangePositionZ());
+                StopCoroutine("ChangePositionZ");
                 m_isRun = false;
             }
         }
         else
         {
-            if (GameSceneManage.m_bulletNumberSuccess == 40 || FuHuoManage.isGameOver == true)
+            if (GameSceneManage.m_bulletNumberSuccess == 40 || FuHuoManage.isGameOver == true || Input.GetMouseButtonUp(0))
             {
                 m_isTouch = false;
-                StopCoroutine(ChangePositionZ());
+                StopCoroutine("ChangePositionZ");
                 m_isRun = false;
             }
         }
@@ -73,7 +73,7 @@ public class PaoTaiManage : MonoBehaviour
 
 
 
-            StartCoroutine(ChangePositionZ());  // //在此方法中使用方法名 自己开启自己
+            StartCoroutine("ChangePositionZ");  // //在此方法中使用方法名 自己开启自己
         }
     }
 

@@ -46,6 +46,9 @@ public class ShooterTests : GameTest
         Assert.True(Find<AudioSource>("SuccessSound").isPlaying);
         Assert.Equal(0, Count("showInsertStatic"));
         Assert.Equal(40, Count("doVibrate"));
+        Run("wait 0.3", "press", "release", "press");
+        float[] z = Enumerable.Range(0, 50).Select(_ => { Host.Frame(); return Find("Cannon").transform.position.z; }).ToArray();
+        Assert.InRange(z.Zip(z.Skip(1)).Count(p => p.First != p.Second), 9, 10);
     }
 
     [Fact]

@@ -219,6 +219,7 @@ namespace UnityEngine
     public sealed class Coroutine
     {
         internal IEnumerator routine;
+        internal string methodName;
         internal MonoBehaviour owner;
         internal int readyFrame;
         internal float readyTime;
@@ -229,9 +230,12 @@ namespace UnityEngine
     {
         [NonSerialized] internal bool awoken, started;
 
-        public Coroutine StartCoroutine(IEnumerator routine)
+        public Coroutine StartCoroutine(IEnumerator routine) => StartCoroutine(routine, null);
+        public Coroutine StartCoroutine(string methodName) =>
+            StartCoroutine((IEnumerator)Host.Find(GetType(), methodName).Invoke(this, null), methodName);
+        Coroutine StartCoroutine(IEnumerator routine, string methodName)
         {
-            var co = new Coroutine { routine = routine, owner = this };
+            var co = new Coroutine { routine = routine, methodName = methodName, owner = this };
             Host.coroutines.Add(co);
             Host.Advance(co);
             return co;
@@ -239,6 +243,11 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine)
         {
             foreach (Coroutine co in Host.coroutines) if (co.routine == routine) co.done = true;
+        }
+        /// <summary>Stops this behaviour's coroutines started by that method's name.</summary>
+        public void StopCoroutine(string methodName)
+        {
+            foreach (Coroutine co in Host.coroutines) if (co.owner == this && co.methodName == methodName) co.done = true;
         }
         public void Invoke(string methodName, float time) => Host.invokes.Add((this, methodName, Time.time + time));
     }
