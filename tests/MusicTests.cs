@@ -15,6 +15,18 @@ public class MusicTests : GameTest
     public void PowerComesBackOneEveryFiveMinutesUpToForty()
     {
         PlayerPrefs.SetInt("powerNumber", 10);
+        PlayerPrefs.SetInt("GetPowerTime", int.Parse(Now(700)));
+        EnterHall();
+        Run("click StartBtn", "wait 0.1");
+        Assert.Equal("12", TextOf("PowerText"));
+        StartSong(0);
+        PlayerPrefs.SetInt("powerNumber", 10);
+        PlayerPrefs.SetInt("GetPowerTime", int.Parse(Now(700)));
+        Run("key escape", "wait 0.1");
+        Assert.Equal("12", TextOf("PowerText"));
+        Run("click BackBtn", "wait 0.1");
+        Assert.Equal("12", TextOf("PowerText"));
+        PlayerPrefs.SetInt("powerNumber", 10);
         PlayerPrefs.SetInt("GetPowerTime", int.Parse(Now(599)));
         EnterHall();
         Assert.Equal("11", TextOf("PowerText"));
@@ -290,8 +302,18 @@ public class MusicTests : GameTest
         Run("click Again", "wait 0.1");
         Assert.Equal(0, MusicBall.GameSceneManage.score);
         Fall();
+        Run("click ReviveFree");
+        Fall();
         Run("click ReviveClose");
         Assert.True(Shown("GameOverLayer"));
+        Run("click Again", "wait 0.1");
+        Fall();
+        Run("click ReviveFree");
+        Fall();
+        Run("click ReviveFree");
+        Fall();
+        Assert.True(Shown("FuHuoLayer"));
+        Run("click ReviveClose");
         Run("click Back", "wait 0.1");
         Assert.Equal("SelectScene_MusicBall", Host.SceneName);
         Assert.Equal(1, Host.Objects.Count(o => o.GetComponent<audioManage>() != null));

@@ -114,6 +114,7 @@ namespace MusicBall
             blockNum = 0;
             isStart = false;
             isDown = true;
+            PlayerPrefs.SetInt("FuHuoCount", 0);
         }
         // Update is called once per frame
         void Update()

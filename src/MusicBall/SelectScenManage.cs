@@ -122,11 +122,12 @@ namespace MusicBall
             if (PlayerPrefs.GetInt("powerNumber", 0) + add_power < 40)
             {
                 PlayerPrefs.SetInt("powerNumber", PlayerPrefs.GetInt("powerNumber", 0) + add_power);
+                PlayerPrefs.SetInt("GetPowerTime", temp_time + add_power * 300);
                 int temp_time1 = (int)(rightNow - temp_time) % 300;
 
                 LeftTime = 300 - temp_time1;
                 textTime.gameObject.SetActive(true);
-                StartCoroutine(timeUpdate());
+                StartCoroutine("timeUpdate");
             }
             else
             {
@@ -229,7 +230,7 @@ namespace MusicBall
                     {
                         PlayerPrefs.SetInt("powerNumber", 40);
                         textTime.gameObject.SetActive(false);
-                        StopCoroutine(timeUpdate());
+                        StopCoroutine("timeUpdate");
                         powerNumberText.text = PlayerPrefs.GetInt("powerNumber", 0).ToString();
                     }
 
@@ -261,6 +262,9 @@ namespace MusicBall
                 PlayerPrefs.Save();
                 noteNumberText.text = PlayerPrefs.GetInt("noteNumber", 0).ToString();
                 powerNumberText.text = PlayerPrefs.GetInt("powerNumber", 0).ToString();
+                textTime.gameObject.SetActive(false);
+                AddPower.GetComponent<Image>().sprite = addPower_unable;
+                AddPower.interactable = false;
             }
             else
             {
