@@ -49,7 +49,7 @@ public class GameSceneManage : MonoBehaviour
 
     private int[] PricePillar = new int[6] { 0, 500, 1000, 1500, 2000, 2500 };
     private int[] PriceScene = new int[4] { 0, 1000, 2500, 4000 };
-    private int[] PriceNoBuy = new int[9];
+    private int[] PriceNoBuy = new int[10];
 
     public bool m_isTouchPower = true;
 
@@ -319,6 +319,10 @@ public class GameSceneManage : MonoBehaviour
                     m_isTouch = false;
                 }
             }
+            else if (Input.GetMouseButtonUp(0))
+            {
+                m_isTouch = false;
+            }
         }
 
         if (m_bulletNumberSuccess == 40)
@@ -429,11 +433,12 @@ public class GameSceneManage : MonoBehaviour
                 num++;
             }
         }
-        for (int i = 0; i < PriceNoBuy.Length; i++)
+        for (int i = 0; i < num; i++)
         {
             if (PriceNoBuy[i] <= m_coinNumber)
             {
                 m_redPoint.SetActive(true);
+                m_redPoint.GetComponent<Animator>().enabled = true;
                 m_redPoint.GetComponent<Animator>().Play("New Animation_red", 0, 0f);
                 break;
             }
@@ -441,7 +446,6 @@ public class GameSceneManage : MonoBehaviour
             {
                 m_redPoint.SetActive(false);
                 m_redPoint.GetComponent<Animator>().enabled = false;
-                break;
             }
         }
     }
@@ -507,7 +511,7 @@ public class GameSceneManage : MonoBehaviour
             GameObject_yezi.gameObject.transform.localScale = new Vector3(2f, 2f, 0.8f);
             m_isSingleColor = true;
             m_Color_index_1 = Random.Range(0, 10);
-            if (Random.Range(0, 2) == 0)
+            if (Random.Range(0, 2) == 0 && m_Color_index_1 != 0)
             {
                 m_Color_index_2 = Random.Range(0, m_Color_index_1);
             }
@@ -543,7 +547,7 @@ public class GameSceneManage : MonoBehaviour
                 m_isSingleColor = false;
             }
             m_Color_index_1 = Random.Range(0, 10);
-            if (Random.Range(0, 2) == 0)
+            if (Random.Range(0, 2) == 0 && m_Color_index_1 != 0)
             {
                 m_Color_index_2 = Random.Range(0, m_Color_index_1);
             }

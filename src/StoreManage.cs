@@ -60,7 +60,7 @@ public class StoreManage : MonoBehaviour
 
     private int[] PriceScene = { 0, 1000, 2500, 4000};
 
-    private int[] PriceNoBuy = new int[9];
+    private int[] PriceNoBuy = new int[10];
     void OnClickPillarBtn(int index)
     {
        
@@ -161,11 +161,12 @@ public class StoreManage : MonoBehaviour
 
         GameObject_scene_Btn_Arry[PlayerPrefs.GetInt("isSelectScene", 0)].transform.Find("Image_select").gameObject.SetActive(true);
 
-        for (int i = 0; i < PriceNoBuy.Length; i++)
+        for (int i = 0; i < index; i++)
         {
             if (PriceNoBuy[i] <= coinNumberTemp)
             {
                 m_redPoint.SetActive(true);
+                m_redPoint.GetComponent<Animator>().enabled = true;
                 m_redPoint.GetComponent<Animator>().Play("New Animation_red", 0, 0);
                 break;
             }
@@ -173,7 +174,6 @@ public class StoreManage : MonoBehaviour
             {
                 m_redPoint.SetActive(false);
                 m_redPoint.GetComponent<Animator>().enabled = false;
-                break;
             }
         }
     }
