@@ -30,7 +30,7 @@ public class SDK_Manager : MonoBehaviour
         {
             DestroyImmediate(this.gameObject);
         }
-        sdk = new SdkForAndroid();
+        sdk = Application.platform == RuntimePlatform.Android ? new SdkForAndroid() : new SdkBase();
         ConfuseCode();
     }
 

@@ -230,6 +230,7 @@ public class SkinManage : MonoBehaviour
 
             PlayerPrefs.SetInt("buySkin_" + index, 1);
             PlayerPrefs.Save();
+            updateBall();
         }
         else
         {

@@ -249,6 +249,7 @@ namespace MusicBall
 
             
             float y_block_const1 = y_block;
+            starttime = Time.time;
             while (y_block < y_block_const)
             {
                 y_block = Mathf.Lerp(y_block_const1, y_block_const, 10 * (Time.time - starttime));
