@@ -17,30 +17,30 @@ public class BulletManage : MonoBehaviour
 	/// </summary>
 	public Color32[] ColorArry = new Color32[10]
 	{
-		new Color32(byte.MaxValue, 0, 0, byte.MaxValue),
-		new Color32(byte.MaxValue, 102, 0, byte.MaxValue),
-		new Color32(byte.MaxValue, 186, 0, byte.MaxValue),
-		new Color32(byte.MaxValue, 246, 1, byte.MaxValue),
-		new Color32(210, byte.MaxValue, 0, byte.MaxValue),
-		new Color32(138, byte.MaxValue, 0, byte.MaxValue),
-		new Color32(192, 2, byte.MaxValue, byte.MaxValue),
-		new Color32(2, byte.MaxValue, 151, byte.MaxValue),
-		new Color32(0, byte.MaxValue, 240, byte.MaxValue),
-		new Color32(0, 44, byte.MaxValue, byte.MaxValue)
+		new Color32(255, 0, 0, 255),
+		new Color32(255, 102, 0, 255),
+		new Color32(255, 186, 0, 255),
+		new Color32(255, 246, 1, 255),
+		new Color32(210, 255, 0, 255),
+		new Color32(138, 255, 0, 255),
+		new Color32(192, 2, 255, 255),
+		new Color32(2, 255, 151, 255),
+		new Color32(0, 255, 240, 255),
+		new Color32(0, 44, 255, 255)
 	};
 
 	public Color32[] ColorArry_1 = new Color32[10]
 	{
-		new Color32(byte.MaxValue, 177, 177, byte.MaxValue),
-		new Color32(byte.MaxValue, 201, 165, byte.MaxValue),
-		new Color32(byte.MaxValue, 231, 168, byte.MaxValue),
-		new Color32(byte.MaxValue, 252, 165, byte.MaxValue),
-		new Color32(238, byte.MaxValue, 161, byte.MaxValue),
-		new Color32(212, byte.MaxValue, 161, byte.MaxValue),
-		new Color32(233, 165, byte.MaxValue, byte.MaxValue),
-		new Color32(170, byte.MaxValue, 220, byte.MaxValue),
-		new Color32(168, byte.MaxValue, 250, byte.MaxValue),
-		new Color32(172, 186, byte.MaxValue, byte.MaxValue)
+		new Color32(255, 177, 177, 255),
+		new Color32(255, 201, 165, 255),
+		new Color32(255, 231, 168, 255),
+		new Color32(255, 252, 165, 255),
+		new Color32(238, 255, 161, 255),
+		new Color32(212, 255, 161, 255),
+		new Color32(233, 165, 255, 255),
+		new Color32(170, 255, 220, 255),
+		new Color32(168, 255, 250, 255),
+		new Color32(172, 186, 255, 255)
 	};
 
 	/// <summary>
@@ -59,7 +59,7 @@ public class BulletManage : MonoBehaviour
 	/// Set by touching a green object and spent on the next segment hit, which then sets
 	/// m_coinNumber to 10.
 	/// </summary>
-	private bool isTouchGreee;
+	private bool isTouchGreen;
 
 	public GameObject m_circle;
 
@@ -72,29 +72,23 @@ public class BulletManage : MonoBehaviour
 		if (GameSceneManage.m_isSingleColor)
 		{
 			byte r = ColorArry[GameSceneManage.m_Color_index_1].r;
-			byte r2 = ColorArry_1[GameSceneManage.m_Color_index_1].r;
+			byte r_1 = ColorArry_1[GameSceneManage.m_Color_index_1].r;
 			byte g = ColorArry[GameSceneManage.m_Color_index_1].g;
-			byte g2 = ColorArry_1[GameSceneManage.m_Color_index_1].g;
+			byte g_1 = ColorArry_1[GameSceneManage.m_Color_index_1].g;
 			byte b = ColorArry[GameSceneManage.m_Color_index_1].b;
-			byte b2 = ColorArry_1[GameSceneManage.m_Color_index_1].b;
-			float num = (float)(int)r - (float)(int)r2;
-			float num2 = num / 39f * (float)GameSceneManage.m_bulletNumber;
-			float num3 = (float)(int)g - (float)(int)g2;
-			float num4 = num3 / 39f * (float)GameSceneManage.m_bulletNumber;
-			float num5 = (float)(int)b - (float)(int)b2;
-			float num6 = num5 / 39f * (float)GameSceneManage.m_bulletNumber;
-			int r3 = ColorArry[GameSceneManage.m_Color_index_1].r - (int)num2;
-			int g3 = ColorArry[GameSceneManage.m_Color_index_1].g - (int)num4;
-			int b3 = ColorArry[GameSceneManage.m_Color_index_1].b - (int)num6;
-			base.gameObject.GetComponent<Renderer>().material.color = new Color32((byte)r3, (byte)g3, (byte)b3, byte.MaxValue);
+			byte b_1 = ColorArry_1[GameSceneManage.m_Color_index_1].b;
+			float fadeR = (r - r_1) / 39f * GameSceneManage.m_bulletNumber;
+			float fadeG = (g - g_1) / 39f * GameSceneManage.m_bulletNumber;
+			float fadeB = (b - b_1) / 39f * GameSceneManage.m_bulletNumber;
+			gameObject.GetComponent<Renderer>().material.color = new Color32((byte)(r - (int)fadeR), (byte)(g - (int)fadeG), (byte)(b - (int)fadeB), 255);
 		}
 		else if (GameSceneManage.m_bulletNumber % 2 == 0)
 		{
-			base.gameObject.GetComponent<Renderer>().material.color = ColorArry[GameSceneManage.m_Color_index_1];
+			gameObject.GetComponent<Renderer>().material.color = ColorArry[GameSceneManage.m_Color_index_1];
 		}
 		else
 		{
-			base.gameObject.GetComponent<Renderer>().material.color = ColorArry[GameSceneManage.m_Color_index_2];
+			gameObject.GetComponent<Renderer>().material.color = ColorArry[GameSceneManage.m_Color_index_2];
 		}
 	}
 
@@ -128,18 +122,18 @@ public class BulletManage : MonoBehaviour
 			{
 				GameSceneManage.m_bulletNumber--;
 			}
-			m_circle.SetActive(value: true);
+			m_circle.SetActive(true);
 			m_circle.GetComponent<Animator>().Play("New Animation_circle", 0, 0f);
 			return;
 		}
 		if (other.tag == "green")
 		{
-			isTouchGreee = true;
+			isTouchGreen = true;
 			return;
 		}
-		if (isTouchGreee)
+		if (isTouchGreen)
 		{
-			isTouchGreee = false;
+			isTouchGreen = false;
 			GameSceneManage.m_coinNumber = 10;
 		}
 		m_isRotate = true;
@@ -149,18 +143,18 @@ public class BulletManage : MonoBehaviour
 		if (other.transform.Find("jinbi").gameObject.activeSelf)
 		{
 			GameSceneManage.m_coinNumber = 1;
-			other.transform.Find("jinbi").gameObject.SetActive(value: false);
+			other.transform.Find("jinbi").gameObject.SetActive(false);
 		}
-		other.GetComponent<Renderer>().material.color = base.gameObject.GetComponent<Renderer>().material.color;
-		GameObject gameObject = base.gameObject.transform.parent.Find("Particle System").gameObject;
-		gameObject.SetActive(value: true);
-		gameObject.GetComponent<ParticleSystem>().Play();
-		ParticleSystem.MainModule main = gameObject.GetComponent<ParticleSystem>().main;
-		main.startColor = new ParticleSystem.MinMaxGradient(base.gameObject.GetComponent<Renderer>().material.color);
+		other.GetComponent<Renderer>().material.color = gameObject.GetComponent<Renderer>().material.color;
+		GameObject particle = gameObject.transform.parent.Find("Particle System").gameObject;
+		particle.SetActive(true);
+		particle.GetComponent<ParticleSystem>().Play();
+		ParticleSystem.MainModule main = particle.GetComponent<ParticleSystem>().main;
+		main.startColor = new ParticleSystem.MinMaxGradient(gameObject.GetComponent<Renderer>().material.color);
 		// Disabling the collider and renderer stops further triggers from this shot while the
 		// coroutine still runs.
-		base.gameObject.GetComponent<SphereCollider>().enabled = false;
-		base.gameObject.GetComponent<MeshRenderer>().enabled = false;
+		gameObject.GetComponent<SphereCollider>().enabled = false;
+		gameObject.GetComponent<MeshRenderer>().enabled = false;
 		// From the 40th hit on, the target is not bumped and the disabled shot is not destroyed
 		// here.
 		if (GameSceneManage.m_bulletNumberSuccess < 40)
@@ -186,6 +180,6 @@ public class BulletManage : MonoBehaviour
 		yield return new WaitForSeconds(0.2f);
 		m_collider.transform.localScale = new Vector3(s_x, s_y, s_z);
 		m_collider.transform.position = new Vector3(p_x, p_y, p_z);
-		Object.Destroy(base.gameObject);
+		Destroy(gameObject);
 	}
 }

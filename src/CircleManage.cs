@@ -17,20 +17,20 @@ public class CircleManage : MonoBehaviour
 
 	private void OnTriggerEnter(Collider other)
 	{
-		if (base.gameObject.GetComponent<Renderer>().material.color == Color.green && other.tag != "black" && other.tag != "grey")
+		if (gameObject.GetComponent<Renderer>().material.color == Color.green && other.tag != "black" && other.tag != "grey")
 		{
 			return;
 		}
-		if (other.tag != "black" && base.gameObject.tag == "black" && other.tag != "grey" && other.tag != "green")
+		if (other.tag != "black" && gameObject.tag == "black" && other.tag != "grey" && other.tag != "green")
 		{
 			GameSceneManage.isShowFuHuoLayer = true;
-			Object.Destroy(other.gameObject);
+			Destroy(other.gameObject);
 			Handheld.Vibrate();
 		}
-		else if (other.tag != "grey" && base.gameObject.tag == "grey" && other.tag != "black" && other.tag != "green")
+		else if (other.tag != "grey" && gameObject.tag == "grey" && other.tag != "black" && other.tag != "green")
 		{
 			GameSceneManage.isShowFuHuoLayer = true;
-			Object.Destroy(other.gameObject);
+			Destroy(other.gameObject);
 			Handheld.Vibrate();
 		}
 	}

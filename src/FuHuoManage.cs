@@ -62,7 +62,7 @@ public class FuHuoManage : MonoBehaviour
 
 	private void CloseBtnClick()
 	{
-		base.gameObject.SetActive(value: false);
+		gameObject.SetActive(false);
 		SceneManager.LoadScene("GameScene");
 		m_timeCount = 5;
 		isGameOver = false;
@@ -70,14 +70,14 @@ public class FuHuoManage : MonoBehaviour
 
 	private void UseCoinBtnClick()
 	{
-		int @int = PlayerPrefs.GetInt("coinNumber", 0);
+		int coinNumber = PlayerPrefs.GetInt("coinNumber", 0);
         // With too few coins the countdown keeps running and the coin_less warning plays instead.
-        if (@int >= 500)
+        if (coinNumber >= 500)
 		{
-			TextCoin_Hall.GetComponent<Text>().text = (@int - 500).ToString();
-			PlayerPrefs.SetInt("coinNumber", @int - 500);
+			TextCoin_Hall.GetComponent<Text>().text = (coinNumber - 500).ToString();
+			PlayerPrefs.SetInt("coinNumber", coinNumber - 500);
 			PlayerPrefs.Save();
-			base.gameObject.SetActive(value: false);
+			gameObject.SetActive(false);
 			StopCoroutine(UpdateTime());
 			m_timeCount = 5;
 			isGameOver = false;
@@ -91,7 +91,7 @@ public class FuHuoManage : MonoBehaviour
     private void UseFreeBtnClick()
 	{
 		SDK_Manager.instance.ShowNative();
-		base.gameObject.SetActive(value: false);
+		gameObject.SetActive(false);
 		StopCoroutine(UpdateTime());
 		m_timeCount = 5;
 		isGameOver = false;
@@ -111,7 +111,7 @@ public class FuHuoManage : MonoBehaviour
 			StartCoroutine(UpdateTime());
 			yield break;
 		}
-		base.gameObject.SetActive(value: false);
+		gameObject.SetActive(false);
 		m_timeCount = 5;
 		SceneManager.LoadScene("GameScene");
 		isGameOver = false;

@@ -50,7 +50,7 @@ public class GameOverManage : MonoBehaviour
 	{
 		// The reward is level × 1.52 + 31, truncated, and tripled on every ninth level. Level 9
 		// gives 44.68, so 44, then 132.
-		m_coin = (int)((float)PlayerPrefs.GetInt("currentLevel", 1) * 1.52f + 31f);
+		m_coin = (int)(PlayerPrefs.GetInt("currentLevel", 1) * 1.52f + 31f);
 		if (PlayerPrefs.GetInt("currentLevel", 1) % 9 == 0)
 		{
 			m_coin *= 3;
@@ -60,17 +60,17 @@ public class GameOverManage : MonoBehaviour
 
 	private void CloseBtnClick()
 	{
-		base.gameObject.SetActive(value: false);
+		gameObject.SetActive(false);
 		SceneManager.LoadScene("HallScene");
 	}
 
 	private void GetAwardBtnClick()
 	{
-		int num = PlayerPrefs.GetInt("coinNumber", 0) + m_coin;
-		TextCoin_Hall.GetComponent<Text>().text = num.ToString();
-		PlayerPrefs.SetInt("coinNumber", num);
+		int coinNumber = PlayerPrefs.GetInt("coinNumber", 0) + m_coin;
+		TextCoin_Hall.GetComponent<Text>().text = coinNumber.ToString();
+		PlayerPrefs.SetInt("coinNumber", coinNumber);
 		PlayerPrefs.Save();
-		base.gameObject.SetActive(value: false);
+		gameObject.SetActive(false);
 		// 100 is past the 40-hit threshold that BulletManage checks.
 		GameSceneManage.m_bulletNumberSuccess = 100;
 	}
@@ -79,11 +79,11 @@ public class GameOverManage : MonoBehaviour
 	{
 		SDK_Manager.instance.ShowVideoStatic();
 		// The doubled amount is credited straight after ShowVideoStatic returns.
-		int num = PlayerPrefs.GetInt("coinNumber", 0) + m_coin * 2;
-		TextCoin_Hall.GetComponent<Text>().text = num.ToString();
-		PlayerPrefs.SetInt("coinNumber", num);
+		int coinNumber = PlayerPrefs.GetInt("coinNumber", 0) + m_coin * 2;
+		TextCoin_Hall.GetComponent<Text>().text = coinNumber.ToString();
+		PlayerPrefs.SetInt("coinNumber", coinNumber);
 		PlayerPrefs.Save();
-		base.gameObject.SetActive(value: false);
+		gameObject.SetActive(false);
 		GameSceneManage.m_bulletNumberSuccess = 100;
 	}
 }
