@@ -39,8 +39,6 @@ public class LoadMusicInfo : MonoBehaviour
                 int count = 0;
                 for (int j = 1; j < _big_blockNum + 1; j++)
                 {
-                    int _index = jsonDataName["index_" + j].AsInt;
-                    int _pos = jsonDataName["pos_" + j].AsInt;
                     int _length = jsonDataName["Length_" + j].AsInt;
                     if (jsonDataName["isLength_" + j].AsInt == 1)
                     {

@@ -10,7 +10,7 @@ namespace MusicBall
         private Vector3 Gravity = Vector3.zero;
         private float g = -300f;
         private float baseG = 30f;
-        private float cosntG = -300f;
+        private float constG = -300f;
         private float dTime;           // Fixedupdated间隔时间
         private float jumpTime;        // 每一跳的时间
 
@@ -77,9 +77,6 @@ namespace MusicBall
                         transform.Translate(Gravity * Time.fixedDeltaTime, Space.Self);
                         float x_camera = carema_model.transform.localPosition.x;
                         float y_camera = carema_model.transform.localPosition.y;
-                        float z_camera = carema_model.transform.localPosition.z;
-                        float x_ball = gameObject.transform.localPosition.x;
-                        float y_ball = gameObject.transform.localPosition.y;
                         float z_ball = gameObject.transform.localPosition.z;
                         carema_model.transform.localPosition = new Vector3(x_camera, y_camera, z_ball - 150);
                     }
@@ -142,7 +139,6 @@ namespace MusicBall
             // 位置设置
             float x_ball = gameObject.transform.localPosition.x;
             float y_ball = gameObject.transform.localPosition.y;
-            float z_ball = gameObject.transform.localPosition.z;
 
             float x_block = collision.gameObject.transform.localPosition.x;
             float z_block = collision.gameObject.transform.localPosition.z;
@@ -167,7 +163,7 @@ namespace MusicBall
             score.text = "" + GameSceneManage.score;
 
             // 重力
-            g = cosntG / (jumpTime * jumpTime);
+            g = constG / (jumpTime * jumpTime);
             // 速度赋值
             speed = new Vector3(0, -0.5f * g * jumpTime, 75.0f * distance / jumpTime);
 
@@ -222,7 +218,6 @@ namespace MusicBall
             // 位置设置
             float x_ball = gameObject.transform.localPosition.x;
             float y_ball = gameObject.transform.localPosition.y;
-            float z_ball = gameObject.transform.localPosition.z;
 
             float x_block = collision.gameObject.transform.localPosition.x;
             float z_block = collision.gameObject.transform.localPosition.z;
@@ -247,7 +242,7 @@ namespace MusicBall
             score.text = "" + GameSceneManage.score;
 
             // 重力
-            g = cosntG / (jumpTime * jumpTime);
+            g = constG / (jumpTime * jumpTime);
             // 速度赋值
             speed = new Vector3(0, -0.5f * g * jumpTime, 75.0f * distance / jumpTime);
 

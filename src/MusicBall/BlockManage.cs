@@ -144,7 +144,6 @@ namespace MusicBall
 
         private void randomMove()
         {
-            float x_block = gameObject.transform.localPosition.x;
             float y_block = gameObject.transform.localPosition.y;
             float z_block = gameObject.transform.localPosition.z;
 

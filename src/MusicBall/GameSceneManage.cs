@@ -172,7 +172,7 @@ namespace MusicBall
                             {
                                 if (isFirstMap)
                                 {
-                                    light.gameObject.GetComponent<Light>().color = new Color32((byte)0, (byte)255, (byte)255, (byte)255);
+                                    light.gameObject.GetComponent<Light>().color = new Color32(0, 255, 255, 255);
                                     r = 0;
                                     g = 255;
                                     b = 255;
@@ -181,7 +181,7 @@ namespace MusicBall
                                 {
                                     if (r == 0 && g == 255 && b == 255)
                                     {
-                                        light.gameObject.GetComponent<Light>().color = new Color32((byte)0, (byte)255, (byte)255, (byte)255);
+                                        light.gameObject.GetComponent<Light>().color = new Color32(0, 255, 255, 255);
                                     }
                                     else
                                     {
@@ -209,10 +209,7 @@ namespace MusicBall
                                         {
                                             g = 255;
                                         }
-                                        byte _r = (byte)r;
-                                        byte _g = (byte)g;
-                                        byte _b = (byte)b;
-                                        light.gameObject.GetComponent<Light>().color = new Color32(_r, _g, _b, (byte)255);
+                                        light.gameObject.GetComponent<Light>().color = new Color32((byte)r, (byte)g, (byte)b, 255);
                                     }
 
                                 }
@@ -223,7 +220,7 @@ namespace MusicBall
                                 isFirstMap = false;
                                 if (g == 0 && r == 0 && b == 255)
                                 {
-                                    light.gameObject.GetComponent<Light>().color = new Color32((byte)0, (byte)0, (byte)255, (byte)255);
+                                    light.gameObject.GetComponent<Light>().color = new Color32(0, 0, 255, 255);
                                 }
                                 else
                                 {
@@ -239,10 +236,7 @@ namespace MusicBall
                                     {
                                         g = 0;
                                     }
-                                    byte _r = (byte)r;
-                                    byte _g = (byte)g;
-                                    byte _b = (byte)b;
-                                    light.gameObject.GetComponent<Light>().color = new Color32(_r, _g, _b, (byte)255);
+                                    light.gameObject.GetComponent<Light>().color = new Color32((byte)r, (byte)g, (byte)b, 255);
                                 }
                                 bg.gameObject.GetComponent<Image>().sprite = bg_1_2;
                             }
@@ -251,7 +245,7 @@ namespace MusicBall
                                 isFirstMap = false;
                                 if (r == 255 && g == 0 && b == 255)
                                 {
-                                    light.gameObject.GetComponent<Light>().color = new Color32((byte)255, (byte)0, (byte)255, (byte)255);
+                                    light.gameObject.GetComponent<Light>().color = new Color32(255, 0, 255, 255);
                                 }
                                 else
                                 {
@@ -267,10 +261,7 @@ namespace MusicBall
                                     {
                                         r = 255;
                                     }
-                                    byte _r = (byte)r;
-                                    byte _g = (byte)g;
-                                    byte _b = (byte)b;
-                                    light.gameObject.GetComponent<Light>().color = new Color32(_r, _g, _b, (byte)255);
+                                    light.gameObject.GetComponent<Light>().color = new Color32((byte)r, (byte)g, (byte)b, 255);
                                 }
                                 bg.gameObject.GetComponent<Image>().sprite = bg_1_3;
                             }
@@ -295,7 +286,7 @@ namespace MusicBall
                             {
                                 if (isFirstMap)
                                 {
-                                    light.gameObject.GetComponent<Light>().color = new Color32((byte)255, (byte)255, (byte)255, (byte)255);
+                                    light.gameObject.GetComponent<Light>().color = new Color32(255, 255, 255, 255);
                                     r = 255;
                                     g = 255;
                                     b = 255;
@@ -304,7 +295,7 @@ namespace MusicBall
                                 {
                                     if (r == 255 && g == 255 && b == 255)
                                     {
-                                        light.gameObject.GetComponent<Light>().color = new Color32((byte)255, (byte)255, (byte)255, (byte)255);
+                                        light.gameObject.GetComponent<Light>().color = new Color32(255, 255, 255, 255);
                                     }
                                     else
                                     {
@@ -332,10 +323,7 @@ namespace MusicBall
                                         {
                                             g = 255;
                                         }
-                                        byte _r = (byte)r;
-                                        byte _g = (byte)g;
-                                        byte _b = (byte)b;
-                                        light.gameObject.GetComponent<Light>().color = new Color32(_r, _g, _b, (byte)255);
+                                        light.gameObject.GetComponent<Light>().color = new Color32((byte)r, (byte)g, (byte)b, 255);
                                     }
 
                                 }
@@ -346,7 +334,7 @@ namespace MusicBall
                                 isFirstMap = false;
                                 if (r == 130 && g == 49 && b == 0)
                                 {
-                                    light.gameObject.GetComponent<Light>().color = new Color32((byte)130, (byte)49, (byte)0, (byte)255);
+                                    light.gameObject.GetComponent<Light>().color = new Color32(130, 49, 0, 255);
                                 }
                                 else
                                 {
@@ -386,10 +374,7 @@ namespace MusicBall
                                     {
                                         b = 0;
                                     }
-                                    byte _r = (byte)r;
-                                    byte _g = (byte)g;
-                                    byte _b = (byte)b;
-                                    light.gameObject.GetComponent<Light>().color = new Color32(_r, _g, _b, (byte)255);
+                                    light.gameObject.GetComponent<Light>().color = new Color32((byte)r, (byte)g, (byte)b, 255);
                                 }
                                 bg.gameObject.GetComponent<Image>().sprite = bg_3_2;
                             }
@@ -398,7 +383,7 @@ namespace MusicBall
                                 isFirstMap = false;
                                 if (r == 208 && g == 0 && b == 255)
                                 {
-                                    light.gameObject.GetComponent<Light>().color = new Color32((byte)208, (byte)0, (byte)255, (byte)255);
+                                    light.gameObject.GetComponent<Light>().color = new Color32(208, 0, 255, 255);
                                 }
                                 else
                                 {
@@ -438,10 +423,7 @@ namespace MusicBall
                                     {
                                         b = 255;
                                     }
-                                    byte _r = (byte)r;
-                                    byte _g = (byte)g;
-                                    byte _b = (byte)b;
-                                    light.gameObject.GetComponent<Light>().color = new Color32(_r, _g, _b, (byte)255);
+                                    light.gameObject.GetComponent<Light>().color = new Color32((byte)r, (byte)g, (byte)b, 255);
                                 }
                                 bg.gameObject.GetComponent<Image>().sprite = bg_3_3;
                             }
@@ -496,7 +478,7 @@ namespace MusicBall
                 _tree = Tree_1;
 
                 bg.gameObject.GetComponent<Image>().sprite = bg_1_1;
-                light.gameObject.GetComponent<Light>().color = new Color32((byte)0, (byte)255, (byte)255, (byte)255);
+                light.gameObject.GetComponent<Light>().color = new Color32(0, 255, 255, 255);
             }
             if (gameMode==2)
             {
@@ -504,7 +486,7 @@ namespace MusicBall
                 _tree = Tree_2;
 
                 bg.gameObject.GetComponent<Image>().sprite = bg_2_1;
-                light.gameObject.GetComponent<Light>().color = new Color32((byte)255, (byte)255, (byte)255, (byte)255);
+                light.gameObject.GetComponent<Light>().color = new Color32(255, 255, 255, 255);
             }
             if (gameMode == 3)
             {
@@ -512,7 +494,7 @@ namespace MusicBall
                 _tree = Tree_3;
 
                 bg.gameObject.GetComponent<Image>().sprite = bg_3_1;
-                light.gameObject.GetComponent<Light>().color = new Color32((byte)255, (byte)255, (byte)255, (byte)255);
+                light.gameObject.GetComponent<Light>().color = new Color32(255, 255, 255, 255);
             }
             int blockCount = 0;
             if (gameMode==1)
@@ -786,8 +768,6 @@ namespace MusicBall
                 {
                     if (BlockList[i].activeSelf)
                     {
-                        Vector3 pos = BlockList[i].transform.localPosition;
-
                         float _y = BlockList[i].transform.localPosition.y;
                         float _z =  BlockList[i].transform.localPosition.z;
 
@@ -816,8 +796,6 @@ namespace MusicBall
             {
                 if (BlockList[i].activeSelf && count1 < 7)
                 {
-                    Vector3 pos = BlockList[i].transform.localPosition;
-
                     float _y = BlockList[i].transform.localPosition.y;
                     float _z = BlockList[i].transform.localPosition.z;
 

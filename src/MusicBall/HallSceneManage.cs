@@ -74,7 +74,7 @@ namespace MusicBall
         {
             SettingLayer.SetActive(true);
         }
-        #endregion OnClickEve
+        #endregion OnClickEvent
 
         #region PrivateFunction
         void initData()

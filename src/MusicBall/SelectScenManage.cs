@@ -102,7 +102,7 @@ namespace MusicBall
         {
             AddNoteLayer.SetActive(true);
         }
-        #endregion OnClickEve
+        #endregion OnClickEvent
 
         #region privateFunction
         void initData()
