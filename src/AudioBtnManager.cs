@@ -20,9 +20,9 @@ public class AudioBtnManager : MonoBehaviour
     void Awake()
     {
         //开启声音按钮绑定事件
-        audio_On.onClick.AddListener(() => { AudioOn(); });
+        audio_On.onClick.AddListener(() => { AudioOff(); });
         //关闭声音按钮绑定事件
-        audio_Off.onClick.AddListener(() => { AudioOff(); });
+        audio_Off.onClick.AddListener(() => { AudioOn(); });
     }
 
     void Start()
@@ -31,18 +31,18 @@ public class AudioBtnManager : MonoBehaviour
         if (PlayerPrefs.GetInt("isMusic", 1) >= 1)
         {
             //加载完成时音乐为开，暂停声音控制按钮的显示状态
-            AudioOff();
+            AudioOn();
         }
         //关闭音乐
         else
         {
-            AudioOn();
+            AudioOff();
         }
     }
     /// <summary>
     /// 关闭声音
     /// </summary>
-    void AudioOn()
+    void AudioOff()
     {
         audio_On.gameObject.SetActive(false);
         audio_Off.gameObject.SetActive(true);
@@ -52,7 +52,7 @@ public class AudioBtnManager : MonoBehaviour
     /// <summary>
     /// 打开声音
     /// </summary>
-    void AudioOff()
+    void AudioOn()
     {
         audio_On.gameObject.SetActive(true);
         audio_Off.gameObject.SetActive(false);

@@ -216,26 +216,26 @@ public class GameSceneManage : MonoBehaviour
         {
             if (m_coinNumber == 10)
             {
-                float temp = m_progress.GetComponent<Image>().fillAmount;
-                temp = temp + 0.1667f;
-                m_progress.GetComponent<Image>().fillAmount = temp;
+                float power = m_progress.GetComponent<Image>().fillAmount;
+                power = power + 0.1667f;
+                m_progress.GetComponent<Image>().fillAmount = power;
                 audioSource_perfect.Play();
 
                 m_perfectTip.SetActive(true);
                 m_perfectTip.GetComponent<Animator>().Play("New Animation", 0, 0f);
 
-                PlayerPrefs.SetFloat("Power", temp);
+                PlayerPrefs.SetFloat("Power", power);
                 PlayerPrefs.Save();
 
-                if (temp >= 0.9)
+                if (power >= 0.9)
                 {
                     m_PowerScaleBg.GetComponent<Animator>().enabled = true;
                     m_PowerScaleBg.GetComponent<Animator>().Play("New Animation_scale", 0, 0f);
                 }
             }
             audioSource_coin.Play();
-            int a = PlayerPrefs.GetInt("coinNumber", 0) + m_coinNumber;
-            PlayerPrefs.SetInt("coinNumber", a);
+            int coinSum = PlayerPrefs.GetInt("coinNumber", 0) + m_coinNumber;
+            PlayerPrefs.SetInt("coinNumber", coinSum);
             PlayerPrefs.Save();
             m_coinNumber = 0;
 
@@ -415,27 +415,27 @@ public class GameSceneManage : MonoBehaviour
         StartCoroutine(YeZiAction());
         UpdateColor();
 
-        int m_coinNumber = PlayerPrefs.GetInt("coinNumber", 0);
-        int num = 0;
+        int coinNumberTemp = PlayerPrefs.GetInt("coinNumber", 0);
+        int index = 0;
         for (int i = 0; i < 6; i++)
         {
             if (PlayerPrefs.GetInt("isBuyPillar_" + (i + 1), 0) != 1)
             {
-                PriceNoBuy[num] = PricePillar[i];
-                num++;
+                PriceNoBuy[index] = PricePillar[i];
+                index++;
             }
         }
         for (int i = 0; i < 4; i++)
         {
             if (PlayerPrefs.GetInt("isBuyScene_" + (i + 1), 0) != 1)
             {
-                PriceNoBuy[num] = PriceScene[i];
-                num++;
+                PriceNoBuy[index] = PriceScene[i];
+                index++;
             }
         }
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < index; i++)
         {
-            if (PriceNoBuy[i] <= m_coinNumber)
+            if (PriceNoBuy[i] <= coinNumberTemp)
             {
                 m_redPoint.SetActive(true);
                 m_redPoint.GetComponent<Animator>().enabled = true;
@@ -493,8 +493,8 @@ public class GameSceneManage : MonoBehaviour
     {
         int coinSum = PlayerPrefs.GetInt("coinNumber", 0);
         CoinNumberText.GetComponent<Text>().text = coinSum.ToString();
-        bool isTrue = DateManager.IsToday(false);
-        if (!isTrue)
+        bool isToday = DateManager.IsToday(false);
+        if (!isToday)
         {
             AddCoinBtn.SetActive(true);
         }
@@ -732,8 +732,8 @@ public class GameSceneManage : MonoBehaviour
         }
         else
         {
-            int falg = Random.Range(0, 2);
-            if (falg == 0)
+            int flag = Random.Range(0, 2);
+            if (flag == 0)
             {
                 RandomBarrier_2(0, 19);
             }

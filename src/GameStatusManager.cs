@@ -75,7 +75,6 @@ public class GameStatusManager : MonoBehaviour
     {
         UIManager.Instance.SetFade();//先进行一次淡出调用，把上一个UI渐变为黑色
         Instance.gameState = GameState.GAME;
-        Instance.gameState = GameState.GAME;
         // Both values are reset at each new game; neither is read in this class.
         Instance.returnNumber = 2;
         Instance.isStart = true;

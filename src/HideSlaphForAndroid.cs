@@ -13,10 +13,10 @@ public class HideSlaphForAndroid : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        StartCoroutine(LoadSence());
+        StartCoroutine(LoadScene());
     }
 
-    IEnumerator LoadSence()
+    IEnumerator LoadScene()
     {
         yield return 0;
         Invoke("OnFinish", 0.5f);

@@ -5,10 +5,10 @@ public class TimeManager : MonoBehaviour
 {
     public static TimeManager instance;
 
-    #region PlayerPrefabsKey
-    private string dateTimeDataPlayerPreabsKey = "DATETIMEDATA";//存储时间数据的令牌
+    #region PlayerPrefsKey
+    private string dateTimeDataPlayerPrefsKey = "DATETIMEDATA";//存储时间数据的令牌
     private string continueLoginDaysPlayerPrefsKey = "CONTINUELOGINDAYS";//存储连续登录时长的令牌
-    private string isShowADButtonPlayerPrefabsKey = "ISSHOWADBUTTON";//存储ADButton展示的令牌
+    private string isShowADButtonPlayerPrefsKey = "ISSHOWADBUTTON";//存储ADButton展示的令牌
 
     #endregion
 
@@ -55,7 +55,7 @@ public class TimeManager : MonoBehaviour
     /// </summary>
     private void SaveDateTimeData()
     {
-        PlayerPrefs.SetInt(dateTimeDataPlayerPreabsKey, dateTimeData);
+        PlayerPrefs.SetInt(dateTimeDataPlayerPrefsKey, dateTimeData);
     }
 
     /// <summary>
@@ -63,9 +63,9 @@ public class TimeManager : MonoBehaviour
     /// </summary>
     private void LoadDateTimeData()
     {
-        if (PlayerPrefs.HasKey(dateTimeDataPlayerPreabsKey))
+        if (PlayerPrefs.HasKey(dateTimeDataPlayerPrefsKey))
         {
-            dateTimeData = PlayerPrefs.GetInt(dateTimeDataPlayerPreabsKey);
+            dateTimeData = PlayerPrefs.GetInt(dateTimeDataPlayerPrefsKey);
         }
         else
         {
@@ -107,9 +107,9 @@ public class TimeManager : MonoBehaviour
     /// </summary>
     private void LoadADButtonIsShow()
     {
-        if(PlayerPrefs.HasKey(isShowADButtonPlayerPrefabsKey))
+        if(PlayerPrefs.HasKey(isShowADButtonPlayerPrefsKey))
         {
-            isShowADButton = PlayerPrefs.GetInt(isShowADButtonPlayerPrefabsKey);
+            isShowADButton = PlayerPrefs.GetInt(isShowADButtonPlayerPrefsKey);
         }
         else
         {
@@ -122,7 +122,7 @@ public class TimeManager : MonoBehaviour
     /// </summary>
     private void SaveADButtonIsShow()
     {
-        PlayerPrefs.SetInt(isShowADButtonPlayerPrefabsKey,isShowADButton);
+        PlayerPrefs.SetInt(isShowADButtonPlayerPrefsKey,isShowADButton);
     }
 
     /// <summary>

@@ -34,7 +34,7 @@ public class TryToHideSplash : MonoBehaviour
 	{
 	}
 
-	IEnumerator LoadSence()
+	IEnumerator LoadScene()
 	{
 		if (!string.IsNullOrEmpty(loadScene))
 		{

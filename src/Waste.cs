@@ -21,7 +21,7 @@ public class Waste : MonoBehaviour
         {
             for (int i = 0; i < transform.childCount; i++)
             {
-                StartCoroutine(DelectWaste(transform.GetChild(i).gameObject));
+                StartCoroutine(DeleteWaste(transform.GetChild(i).gameObject));
             }
         }
 
@@ -30,7 +30,7 @@ public class Waste : MonoBehaviour
     /// <summary>
     /// The wait is in scaled game time.
     /// </summary>
-    IEnumerator DelectWaste(GameObject waste)
+    IEnumerator DeleteWaste(GameObject waste)
     {
         yield return new WaitForSeconds(2f);
         Destroy(waste);
