@@ -283,7 +283,7 @@ public class GameSceneManage : MonoBehaviour
                 }
                 UpdateColor();
                 StartCoroutine(YeZiAction());
-                m_ParticleSystem.transform.localPosition = new Vector3(1.56f, (m_level - 1) * 94.9f + 20, (135.76f + (m_level - 1) * 203.4f));
+                m_ParticleSystem.transform.localPosition = new Vector3(1.56f, (m_level - 1) * m_pos.y + 20, (135.76f + (m_level - 1) * m_pos.z));
             }
         }
         else if (m_isUsePower)
@@ -388,14 +388,14 @@ public class GameSceneManage : MonoBehaviour
 
         m_paotai_pos = new Vector3(
             m_paotai.transform.position.x,
-            m_paotai.transform.position.y + (m_level - 1) * 94.9f,
-            m_paotai.transform.position.z + (m_level - 1) * 203.4f
+            m_paotai.transform.position.y + (m_level - 1) * m_pos.y,
+            m_paotai.transform.position.z + (m_level - 1) * m_pos.z
         );
         m_paotai.transform.position = m_paotai_pos;
         m_camera_pos = new Vector3(
             m_camera.transform.position.x,
-            m_camera.transform.position.y + (m_level - 1) * 94.9f,
-            m_camera.transform.position.z + (m_level - 1) * 203.4f
+            m_camera.transform.position.y + (m_level - 1) * m_pos.y,
+            m_camera.transform.position.z + (m_level - 1) * m_pos.z
         );
         m_camera.transform.position = m_camera_pos;
         CreateMap();
@@ -403,7 +403,7 @@ public class GameSceneManage : MonoBehaviour
 
         GameObject_yezi = Instantiate(
                     YeZiMode,
-                    new Vector3(2, 8 + (m_level - 1) * 94.9f, (145.1f + (m_level - 1) * 203.4f)),
+                    new Vector3(2, 8 + (m_level - 1) * m_pos.y, (145.1f + (m_level - 1) * m_pos.z)),
                     Quaternion.Euler(-25, 0, -4),
                     ModelParentLayer.GetComponent<Transform>()
                 );
@@ -417,7 +417,7 @@ public class GameSceneManage : MonoBehaviour
 
         int coinNumberTemp = PlayerPrefs.GetInt("coinNumber", 0);
         int index = 0;
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < PricePillar.Length; i++)
         {
             if (PlayerPrefs.GetInt("isBuyPillar_" + (i + 1), 0) != 1)
             {
@@ -425,7 +425,7 @@ public class GameSceneManage : MonoBehaviour
                 index++;
             }
         }
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < PriceScene.Length; i++)
         {
             if (PlayerPrefs.GetInt("isBuyScene_" + (i + 1), 0) != 1)
             {
@@ -628,7 +628,7 @@ public class GameSceneManage : MonoBehaviour
         {
             m_scene_1 = Instantiate(
                 SceneMode,
-                new Vector3(0, 23.8f + (m_level - 1) * 94.9f, 293.6f + (m_level - 1) * 203.4f),
+                new Vector3(0, 23.8f + (m_level - 1) * m_pos.y, 293.6f + (m_level - 1) * m_pos.z),
                 Quaternion.Euler(-25, 0, 0),
                 ModelParentLayer.GetComponent<Transform>()
             );
@@ -638,7 +638,7 @@ public class GameSceneManage : MonoBehaviour
         {
             m_scene_2 = Instantiate(
                 SceneMode,
-                new Vector3(0, 23.8f + m_level * 94.9f, 293.6f + m_level * 203.4f),
+                new Vector3(0, 23.8f + m_level * m_pos.y, 293.6f + m_level * m_pos.z),
                 Quaternion.Euler(-25, 0, 0),
                 ModelParentLayer.GetComponent<Transform>()
             );
@@ -652,8 +652,8 @@ public class GameSceneManage : MonoBehaviour
                 SceneMode,
                 new Vector3(
                     0,
-                    23.8f + (m_level + 1) * 94.9f,
-                    293.6f + (m_level + 1) * 203.4f
+                    23.8f + (m_level + 1) * m_pos.y,
+                    293.6f + (m_level + 1) * m_pos.z
                 ),
                 Quaternion.Euler(-25, 0, 0),
                 ModelParentLayer.GetComponent<Transform>()
@@ -681,7 +681,7 @@ public class GameSceneManage : MonoBehaviour
     {
         GameObject m_bullet = Instantiate(
             BulletMode,
-            new Vector3(2, (m_level - 1) * 94.9f - 1.61f, (115.55f + (m_level - 1) * 203.4f)),
+            new Vector3(2, (m_level - 1) * m_pos.y - 1.61f, (115.55f + (m_level - 1) * m_pos.z)),
             Quaternion.Euler(0, 0, 0),
             ModelParentLayer.GetComponent<Transform>()
         );
