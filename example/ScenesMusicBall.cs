@@ -184,9 +184,7 @@ public static partial class Scenes
     static GameObject Block(GameObject prefabs, string name)
     {
         GameObject block = Build.Obj(name, prefabs, true, typeof(MeshRenderer));
-        BoxCollider box = block.AddComponent<BoxCollider>();
-        box.isTrigger = true;
-        box.size = new Vector3(16, 4, 16);
+        Collide(block, Vector3.zero, new Vector3(16, 4, 16));
         block.AddComponent<BlockManage>().effectImage = Build.Obj("Effect", block, false, typeof(SpriteRenderer));
         return block;
     }

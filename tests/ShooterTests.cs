@@ -199,7 +199,7 @@ public class ShooterTests : GameTest
         Assert.Equal("1500", TextOf("CoinText"));
         Run("click StoreBtn", "click GotoScenes", "click Scene_2");
         Assert.Equal(500, PlayerPrefs.GetInt("coinNumber"));
-        Assert.True(Find("GameManage").GetComponent<GameSceneManage>().m_scene_1.transform.Find("scene_2").gameObject.activeSelf);
+        Assert.True(Find<GameSceneManage>("GameManage").m_scene_1.transform.Find("scene_2").gameObject.activeSelf);
         Run("click StoreClose", "click SettingBtn", "click ShakeOn", "click SettingClose");
         Assert.Equal(0, PlayerPrefs.GetInt("isShake"));
         Run("press", "wait 1", "release");
